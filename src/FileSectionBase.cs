@@ -13,6 +13,8 @@ namespace Syrofen.Water.EnergyAggregation.Calculations.ResultsReader
 		/// The same signature opens the header and closes the footer.
 		/// </summary>
 		protected const int MAGIC_NUMBER = 0x02DAD334;
+		protected const long INT_FIELD_SIZE = sizeof(int);
+		protected const long DOUBLE_FIELD_SIZE = sizeof(double);
 
 		private long m_sectionOffset;
 		private BinaryReader m_binaryReader;
