@@ -35,7 +35,7 @@ namespace Syrofen.Water.EnergyAggregation.Calculations.ResultsReader
 
 		public int GetMagicNumber()
 		{
-			return ReadInt32(MAGIC_NUMBER_OFFSET);
+			return ReadInt32(SectionOffset + MAGIC_NUMBER_OFFSET);
 		}
 	}
 }

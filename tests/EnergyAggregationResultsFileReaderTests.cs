@@ -63,6 +63,20 @@ namespace Syrofen.Water.EnergyAggregation.Calculations.ResultsReader.Tests
 		}
 
 		[Fact]
+		public void OpenRejectsALayoutThatDoesNotEndAtTheFootersSignature()
+		{
+			byte[] good = ResultsFileWriter.Build();
+			byte[] truncated = good.Take(good.Length - 10).ToArray();
+			byte[] strayBytes = good.Take(good.Length - 4).Concat(new byte[] { 1, 2, 3, 4 }).Concat(good.Skip(good.Length - 4)).ToArray();
+			foreach (byte[] bytes in new[] { truncated, strayBytes })
+			{
+				EnergyAggregationResultsFileReader reader = new EnergyAggregationResultsFileReader(Write(bytes));
+				Assert.False(reader.Open());
+				Assert.False(reader.IsValid);
+			}
+		}
+
+		[Fact]
 		public void ReadsTheHeader()
 		{
 			HeaderFileSection header = Open(ResultsFileWriter.Build()).HeaderSection;
