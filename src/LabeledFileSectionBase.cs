@@ -42,9 +42,9 @@ namespace Syrofen.Water.EnergyAggregation.Calculations.ResultsReader
         {
             get
             {
-                // The +1 counts a single prefix byte, so this is only right for labels under 128
-                // bytes.
-                return (long)ReadStringSize(SectionOffset + ELEMENT_LABEL_OFFSET) + 1;
+                // ReadStringSize leaves the stream just past the length prefix, which takes one
+                // byte per 7 bits of the length, so Position counts the prefix's own bytes.
+                return (long)ReadStringSize(SectionOffset + ELEMENT_LABEL_OFFSET) + Position - (SectionOffset + ELEMENT_LABEL_OFFSET);
             }
         }
     }

@@ -81,8 +81,8 @@ namespace Syrofen.Water.EnergyAggregation.Calculations.ResultsReader
 		{
 			get
 			{
-                 // As in the labeled base, assumes a single-byte length prefix.
-                 return (long)ReadStringSize(SectionOffset) + 1;
+                 // As in the labeled base, the length plus the length prefix's own bytes.
+                 return (long)ReadStringSize(SectionOffset) + Position - SectionOffset;
 			}
 		}
 

@@ -100,14 +100,14 @@ namespace Syrofen.Water.EnergyAggregation.Calculations.ResultsReader
         }
 
 		/// <summary>
-		/// One byte is added to the length that ReadStringSize reports, so a 10-character label
-		/// takes 11 bytes.
+		/// The length prefix's own bytes, which ReadStringSize has just read past, are added to the
+		/// length it reports, so a 10-character label takes 11 bytes and a 200-character one 202.
 		/// </summary>
 		private long LabelSize
 		{
 			get 
 			{
-				return ReadStringSize(NextFieldOffset + POWER_METER_LABEL_OFFSET) + 1;
+				return ReadStringSize(NextFieldOffset + POWER_METER_LABEL_OFFSET) + Position - (NextFieldOffset + POWER_METER_LABEL_OFFSET);
 			}
 		}
 

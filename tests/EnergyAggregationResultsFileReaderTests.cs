@@ -77,6 +77,26 @@ namespace Syrofen.Water.EnergyAggregation.Calculations.ResultsReader.Tests
 		}
 
 		[Fact]
+		public void ReadsTheFieldsAfterLabelsWithALongLengthPrefix()
+		{
+			string longLabel = new string('L', 152);
+			EnergyAggregationResultsFileReader reader = Open(ResultsFileWriter.Build(1, longLabel));
+			ScenarioPowerMeterDataSection meter = reader.EnergyManagementScenarioDataSections[0].ScenarioPowerMeterDataSections[1];
+			Assert.Equal(longLabel, meter.ElementLabel);
+			Assert.Equal(new[] { 121.0, 125 }, new[] { meter.PeakUsageInkW, meter.BillingPeriodUsageInkWh });
+			Assert.Equal(new[] { 200, 201, 202 }, meter.ScenarioEnergyUseElementDataSections.Select(e => e.ElementID));
+			Assert.Equal(20, reader.EnergyManagementScenarioDataSections[1].ElementID);
+			ScenarioPowerMeterAssociationDataSection association = reader.ScenarioPowerMeterAssociationDataSections[1];
+			Assert.Equal(new[] { longLabel, longLabel }, new[] { association.ElementLabel, association.PowerMeterElementLabel });
+			Assert.Equal(new[] { 21.0, 22, 23 }, new[] { association.AverageEnergyCostPerDay, association.BillingPeriodEnergyCost, association.PeakDemandCharge });
+			Assert.Equal(1, reader.CrossScenarioPowerMeterSummaryDataSections[0].ElementID);
+			OtherCostDataSection otherCost = reader.OtherCostDataSections[1];
+			Assert.Equal(longLabel, otherCost.OtherCostLabel);
+			Assert.Equal(2, otherCost.CostType);
+			Assert.Equal(new[] { 2.5, 200 }, new[] { otherCost.Factor, otherCost.Cost });
+		}
+
+		[Fact]
 		public void ReadsTheHeader()
 		{
 			HeaderFileSection header = Open(ResultsFileWriter.Build()).HeaderSection;
