@@ -44,7 +44,9 @@ namespace Syrofen.Water.EnergyAggregation.Calculations.ResultsReader
             {
                 // ReadStringSize leaves the stream just past the length prefix, which takes one
                 // byte per 7 bits of the length, so Position counts the prefix's own bytes.
-                return (long)ReadStringSize(SectionOffset + ELEMENT_LABEL_OFFSET) + Position - (SectionOffset + ELEMENT_LABEL_OFFSET);
+                long labelOffset = SectionOffset + ELEMENT_LABEL_OFFSET;
+                long length = ReadStringSize(labelOffset);
+                return length + Position - labelOffset;
             }
         }
     }

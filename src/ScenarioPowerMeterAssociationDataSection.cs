@@ -107,7 +107,9 @@ namespace Syrofen.Water.EnergyAggregation.Calculations.ResultsReader
 		{
 			get 
 			{
-				return ReadStringSize(NextFieldOffset + POWER_METER_LABEL_OFFSET) + Position - (NextFieldOffset + POWER_METER_LABEL_OFFSET);
+				long labelOffset = NextFieldOffset + POWER_METER_LABEL_OFFSET;
+				long length = ReadStringSize(labelOffset);
+				return length + Position - labelOffset;
 			}
 		}
 
