@@ -40,34 +40,34 @@ namespace Syrofen.Water.EnergyAggregation.Calculations.ResultsReader
 		{
 			m_headerFileSection = new HeaderFileSection(0L, Reader);
 			m_headerFileSection.InitializeSection();
-			long num = m_headerFileSection.SectionEnd;
+			long nextOffset = m_headerFileSection.SectionEnd;
 			// The header counts are reread on each loop test; they only seek and read, so they
 			// return the same value each time.
 			for (int i = 0; i < m_headerFileSection.GetEnergyManagementScenarioCount(); i++)
 			{
-				EnergyManagementScenarioDataSections.Add(new EnergyManagementScenarioDataSection(num, Reader));
+				EnergyManagementScenarioDataSections.Add(new EnergyManagementScenarioDataSection(nextOffset, Reader));
 				EnergyManagementScenarioDataSections[i].InitializeSection();
-				num += EnergyManagementScenarioDataSections[i].SectionSize;
+				nextOffset += EnergyManagementScenarioDataSections[i].SectionSize;
 			}
 			for (int i = 0; i < m_headerFileSection.GetScenarioPowerMeterAssociationCount(); i++)
 			{
-				ScenarioPowerMeterAssociationDataSections.Add(new ScenarioPowerMeterAssociationDataSection(num, Reader));
+				ScenarioPowerMeterAssociationDataSections.Add(new ScenarioPowerMeterAssociationDataSection(nextOffset, Reader));
 				ScenarioPowerMeterAssociationDataSections[i].InitializeSection();
-				num += ScenarioPowerMeterAssociationDataSections[i].SectionSize;
+				nextOffset += ScenarioPowerMeterAssociationDataSections[i].SectionSize;
 			}
 			for (int i = 0; i < m_headerFileSection.GetPowerMeterCount(); i++)
 			{
-				CrossScenarioPowerMeterSummaryDataSections.Add(new CrossScenarioPowerMeterSummaryDataSection(num, Reader));
+				CrossScenarioPowerMeterSummaryDataSections.Add(new CrossScenarioPowerMeterSummaryDataSection(nextOffset, Reader));
 				CrossScenarioPowerMeterSummaryDataSections[i].InitializeSection();
-				num += CrossScenarioPowerMeterSummaryDataSections[i].SectionSize;
+				nextOffset += CrossScenarioPowerMeterSummaryDataSections[i].SectionSize;
 			}
 			for (int i = 0; i < m_headerFileSection.GetOtherCostsCount(); i++)
 			{
-				OtherCostDataSections.Add(new OtherCostDataSection(num, Reader));
+				OtherCostDataSections.Add(new OtherCostDataSection(nextOffset, Reader));
 				OtherCostDataSections[i].InitializeSection();
-				num += OtherCostDataSections[i].SectionSize;
+				nextOffset += OtherCostDataSections[i].SectionSize;
 			}
-			m_footerFileSection = new FooterFileSection(num, Reader);
+			m_footerFileSection = new FooterFileSection(nextOffset, Reader);
 			m_footerFileSection.InitializeSection();
 		}
 

@@ -78,7 +78,7 @@ namespace Syrofen.Water.EnergyAggregation.Calculations.ResultsReader
 		public bool Open()
 		{
 			BinaryReader binaryReader = null;
-			int num = 0;
+			int fileVersion = 0;
 			try
 			{
 				if (!System.IO.File.Exists(FileName))
@@ -93,7 +93,7 @@ namespace Syrofen.Water.EnergyAggregation.Calculations.ResultsReader
 					return false;
 				}
 				// The version is the second int32 in the header, straight after the signature.
-				num = binaryReader.ReadInt32();
+				fileVersion = binaryReader.ReadInt32();
 			}
 			catch
 			{
@@ -108,7 +108,7 @@ namespace Syrofen.Water.EnergyAggregation.Calculations.ResultsReader
 			}
 			try
 			{
-				if (num == 1)
+				if (fileVersion == 1)
 				{
 					m_energyAggregationResultsFile = new EnergyAggregationResultsFile(FileName);
 				}
@@ -146,10 +146,10 @@ namespace Syrofen.Water.EnergyAggregation.Calculations.ResultsReader
 			// indices in different scenarios.
 			if (ScenarioPowerMeterDataSectionIDToIndexMap.ContainsKey(scenarioID))
 			{
-				IDictionary<int, int> dictionary = ScenarioPowerMeterDataSectionIDToIndexMap[scenarioID];
-				if (dictionary.ContainsKey(powerMeterID))
+				IDictionary<int, int> powerMeterIDToIndexMap = ScenarioPowerMeterDataSectionIDToIndexMap[scenarioID];
+				if (powerMeterIDToIndexMap.ContainsKey(powerMeterID))
 				{
-					return dictionary[powerMeterID];
+					return powerMeterIDToIndexMap[powerMeterID];
 				}
 				throw new Exception("Unknown powerMeterID in GetScenarioPowerMeterIndexFor.");
 			}
@@ -182,11 +182,11 @@ namespace Syrofen.Water.EnergyAggregation.Calculations.ResultsReader
 			IDictionary<int, IDictionary<int, int>> dictionary = new Dictionary<int, IDictionary<int, int>>(EnergyManagementScenarioDataSections.Count);
 			for (int i = 0; i < EnergyManagementScenarioDataSections.Count; i++)
 			{
-				IDictionary<int, int> dictionary2 = new Dictionary<int, int>(EnergyManagementScenarioDataSections[i].ScenarioPowerMeterDataSections.Count);
-				dictionary.Add(EnergyManagementScenarioDataSections[i].ElementID, dictionary2);
+				IDictionary<int, int> powerMeterIDToIndexMap = new Dictionary<int, int>(EnergyManagementScenarioDataSections[i].ScenarioPowerMeterDataSections.Count);
+				dictionary.Add(EnergyManagementScenarioDataSections[i].ElementID, powerMeterIDToIndexMap);
 				for (int j = 0; j < EnergyManagementScenarioDataSections[i].ScenarioPowerMeterDataSections.Count; j++)
 				{
-					dictionary2.Add(EnergyManagementScenarioDataSections[i].ScenarioPowerMeterDataSections[j].ElementID, j);
+					powerMeterIDToIndexMap.Add(EnergyManagementScenarioDataSections[i].ScenarioPowerMeterDataSections[j].ElementID, j);
 				}
 			}
 			return dictionary;

@@ -69,21 +69,21 @@ namespace Syrofen.Water.EnergyAggregation.Calculations.ResultsReader
 		/// </summary>
 		private int Read7BitEncodedInt()
 		{
-            byte num;
-            int num2 = 0;
-            int num3 = 0;
+            byte currentByte;
+            int result = 0;
+            int shift = 0;
             do
             {
-                if (num3 == 0x23)
+                if (shift == 0x23)
                 {
                     throw new FormatException("Format_Bad7BitInt32");
                 }
-                num = Reader.ReadByte();
-                num2 |= (num & 0x7f) << num3;
-                num3 += 7;
+                currentByte = Reader.ReadByte();
+                result |= (currentByte & 0x7f) << shift;
+                shift += 7;
             }
-            while ((num & 0x80) != 0);
-            return num2;
+            while ((currentByte & 0x80) != 0);
+            return result;
         }
 
 		public long SectionEnd
