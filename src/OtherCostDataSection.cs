@@ -82,7 +82,7 @@ namespace Syrofen.Water.EnergyAggregation.Calculations.ResultsReader
 			get
 			{
                  // As in the labeled base, the length plus the length prefix's own bytes.
-                 return (long)ReadStringSize(SectionOffset) + Position - SectionOffset;
+                 return ReadStringSize(SectionOffset) + Position - SectionOffset;
 			}
 		}
 

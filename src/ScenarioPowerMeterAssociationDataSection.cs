@@ -49,10 +49,6 @@ namespace Syrofen.Water.EnergyAggregation.Calculations.ResultsReader
 
 					// Get the three Double objects
 					m_sectionSize += 3 * DOUBLE_FIELD_SIZE;
-
-					m_sectionSize = m_sectionSize;
-					m_sectionSize = m_sectionSize;
-					m_sectionSize = m_sectionSize;
 				}
 
 				return m_sectionSize;

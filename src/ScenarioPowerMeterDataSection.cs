@@ -80,8 +80,6 @@ namespace Syrofen.Water.EnergyAggregation.Calculations.ResultsReader
                     m_sectionSize += NextFieldOffset - SectionOffset;
                     m_sectionSize += PUMPING_COUNT_OFFSET;
                     m_sectionSize += INT_FIELD_SIZE;
-                    m_sectionSize = m_sectionSize;
-                    m_sectionSize = m_sectionSize;
 
                     // The subsections vary in size, so their sizes are added one by one rather
                     // than taken as count times a fixed size.
@@ -107,7 +105,7 @@ namespace Syrofen.Water.EnergyAggregation.Calculations.ResultsReader
 		{
 			get
 			{
-				return ReadDouble(NextFieldOffset + DOUBLE_FIELD_SIZE);
+				return ReadDouble(NextFieldOffset + AVERAGE_USAGE_OFFSET);
 			}
 		}
 
